@@ -1,0 +1,9 @@
+using System;
+
+namespace CallerIDObjects
+{
+	[Serializable]
+	public class CallerID
+	{
+	}
+}

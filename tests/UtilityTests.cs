@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using Xunit;
+
+namespace CallerIDObjects.Tests
+{
+	[Serializable]
+	public class ForeignCallerID : CallerID
+	{
+	}
+
+	public class UtilityTests
+	{
+		[Fact]
+		public void WrittenCallerIDIsReadBack()
+		{
+			MemoryStream stream = new MemoryStream();
+			Utility.DoBinarySerialization(stream, new CallerID());
+			Assert.Equal(0, stream.Position);
+			Assert.IsType<CallerID>(Utility.BinaryDeserialize(stream));
+		}
+
+		[Fact]
+		public void BinderRefusesForeignType()
+		{
+			MemoryStream stream = new MemoryStream();
+			Utility.DoBinarySerialization(stream, new ForeignCallerID());
+			SerializationException e = Assert.Throws<SerializationException>(() => Utility.BinaryDeserialize(stream));
+			Assert.StartsWith("Type not allowed", e.Message);
+		}
+
+		[Fact]
+		public void GetDirectoryCreatesFolder()
+		{
+			Assert.True(Directory.Exists(Utility.GetDirectory()));
+		}
+	}
+}
