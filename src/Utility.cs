@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace CallerIDObjects
@@ -39,9 +40,25 @@ namespace CallerIDObjects
 
 		private sealed class CallerIDBinder : SerializationBinder
 		{
+			private static readonly string[] AssemblyNames = { typeof(CallerID).Assembly.GetName().Name, typeof(System.Drawing.Image).Assembly.GetName().Name, "System.Drawing", typeof(object).Assembly.GetName().Name, "mscorlib" };
+
 			public override Type BindToType(string assemblyName, string typeName)
 			{
-				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				Type type = Type.GetType(typeName + ", " + assemblyName, delegate(AssemblyName name)
+				{
+					if(Array.IndexOf(AssemblyNames, name.Name) < 0)
+					{
+						throw new SerializationException("Type not allowed: " + typeName);
+					}
+					try
+					{
+						return Assembly.Load(name);
+					}
+					catch(FileNotFoundException)
+					{
+						return null;
+					}
+				}, null, false);
 				if(type == null)
 				{
 					throw new SerializationException("Unknown type: " + typeName);

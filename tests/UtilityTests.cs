@@ -6,8 +6,13 @@ using Xunit;
 namespace CallerIDObjects.Tests
 {
 	[Serializable]
-	public class ForeignCallerID : CallerID
+	public class ForeignCallerID : CallerID, ISerializable
 	{
+		public void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AssemblyName = "System.Xml.Linq";
+			info.FullTypeName = "System.Xml.Linq.XElement";
+		}
 	}
 
 	public class UtilityTests
@@ -28,6 +33,7 @@ namespace CallerIDObjects.Tests
 			Utility.DoBinarySerialization(stream, new ForeignCallerID());
 			SerializationException e = Assert.Throws<SerializationException>(() => Utility.BinaryDeserialize(stream));
 			Assert.StartsWith("Type not allowed", e.Message);
+			Assert.DoesNotContain(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetName().Name == "System.Xml.Linq");
 		}
 
 		[Fact]
